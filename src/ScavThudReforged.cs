@@ -30,6 +30,13 @@ namespace ScavThudReforged
             }
         }
 
+        public void OnDisable()
+        {
+            // The loader calls this when the plug-in is disabled, as when the game closes; the
+            // sound registered in ModInit leaves the game's list again.
+            SoundExtend.UnregisterValues();
+        }
+
         private void ModInit(On.RainWorld.orig_OnModsInit orig, RainWorld self)
         {
             // The original OnModsInit runs first so the game has finished its own setup before the

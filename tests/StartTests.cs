@@ -1,4 +1,5 @@
 using System.IO;
+using System.Linq;
 using Xunit;
 
 // The tests share the game's static state: the hooks, the sound list and the registered pages.
@@ -36,5 +37,26 @@ public class StartTests
 
         Assert.IsType<ThudMenu>(MachineConnector.GetRegisteredOI("scavthud"));
         Assert.Contains("scavThudding", SoundID.names);
+    }
+
+    [Fact]
+    public void DisableTakesTheSoundOutOfTheGameOnce()
+    {
+        var plugin = Game.Plugin;
+        try
+        {
+            plugin.OnDisable();
+            Assert.DoesNotContain("scavThudding", SoundID.names);
+            var names = SoundID.names.ToList();
+
+            plugin.OnDisable();
+
+            Assert.Equal(names, SoundID.names);
+        }
+        finally
+        {
+            // The other tests play the sound.
+            SoundExtend.RegisterValues();
+        }
     }
 }
