@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine: only the types and members the mod, the example and the tests
 // call. Nothing is drawn.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -26,7 +25,7 @@ namespace UnityEngine
 
         public static Vector2 Lerp(Vector2 a, Vector2 b, float t) => new(Mathf.Lerp(a.x, b.x, t), Mathf.Lerp(a.y, b.y, t));
 
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0}, {1})", x, y);
+        public override string ToString() => $"({x}, {y})";
     }
 
     public struct Color

@@ -7,24 +7,32 @@ using Xunit;
 
 namespace ScavThudReforged.Tests;
 
-/// <summary>
-/// The plug-in started once for all tests, as the loader and the game do it, with no settings
-/// saved before.
-/// </summary>
+// The plug-in started once for all tests, as the loader and the game do it, with no saved settings.
 public static class Game
 {
-    public static readonly ScavThudReforged Plugin = Start();
+    public static readonly ScavThudReforged Plugin = new();
 
-    static ScavThudReforged Start()
+    // A static constructor, so that any of Game's members starts the plug-in first.
+    static Game()
     {
         if (Directory.Exists("ModConfigs"))
         {
             Directory.Delete("ModConfigs", true);
         }
-        var plugin = new ScavThudReforged();
-        plugin.OnEnable();
+        Plugin.OnEnable();
         new RainWorld().OnModsInit();
-        return plugin;
+    }
+
+    // The plug-in's page opened with the settings given, as the menu opens it.
+    public static ThudMenu Open(bool point, bool shock, int thudType)
+    {
+        var page = (ThudMenu)MachineConnector.GetRegisteredOI("scavthud");
+        page.PointerConf.Value = point;
+        page.ShockConf.Value = shock;
+        page.ThudType.Value = thudType;
+        page.Initialize();
+        page.Update();
+        return page;
     }
 }
 
