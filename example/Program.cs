@@ -31,7 +31,6 @@ while ((line = Console.ReadLine()) != null)
         continue;
     }
     var at = new Vector2(x, y);
-    var room = NewRoom();
     switch (words[0])
     {
         case "click":
@@ -44,13 +43,14 @@ while ((line = Console.ReadLine()) != null)
             PrintPage();
             break;
         case "point":
-            new Scavenger.PointingAnimation(new Scavenger(room, new Vector2(500, 400)), null, at, null);
-            PrintRoom(room);
+            var pointing = new Scavenger(NewRoom(), new Vector2(500, 400));
+            new Scavenger.PointingAnimation(pointing, null, at, null);
+            PrintRoom(pointing.room);
             break;
         case "startle":
-            var scavenger = new Scavenger(room, at);
+            var scavenger = new Scavenger(NewRoom(), at);
             new ScavengerGraphics(scavenger).ShockReaction(1f);
-            PrintRoom(room);
+            PrintRoom(scavenger.room);
             Console.WriteLine(scavenger.destroyed ? "the scavenger was destroyed" : "the scavenger is still there");
             break;
         default:

@@ -25,11 +25,12 @@ public static class MachineConnector
     public static void SetRegisteredOI(string id, OptionInterface page)
     {
         pages[id] = page;
-        if (!File.Exists(ConfigConnector.FileOf(id)))
+        var file = ConfigConnector.FileOf(id);
+        if (!File.Exists(file))
         {
             return;
         }
-        foreach (var line in File.ReadAllLines(ConfigConnector.FileOf(id)))
+        foreach (var line in File.ReadAllLines(file))
         {
             var keyAndValue = line.Split(new[] { '=' }, 2);
             page.config.values.FirstOrDefault(c => c.key == keyAndValue[0])?.Load(keyAndValue[1]);
