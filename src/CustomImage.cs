@@ -10,7 +10,7 @@ public class CustomImage
     /// </summary>
     public static Texture2D GetEmbedded(string name)
     {
-        var fs = typeof(CustomImage).Assembly.GetManifestResourceStream(typeof(CustomImage), name + ".png");
+        using var fs = typeof(CustomImage).Assembly.GetManifestResourceStream(typeof(CustomImage), name + ".png");
         Texture2D texture = new Texture2D(64, 64);
         var ms = new byte[fs.Length];
         fs.Read(ms, 0, (int)fs.Length);
