@@ -12,9 +12,9 @@ public class CustomImage
     {
         using var fs = typeof(CustomImage).Assembly.GetManifestResourceStream(typeof(CustomImage), name + ".png");
         Texture2D texture = new Texture2D(64, 64);
-        var ms = new byte[fs.Length];
-        fs.Read(ms, 0, (int)fs.Length);
-        texture.LoadImage(ms);
+        var bytes = new byte[fs.Length];
+        fs.Read(bytes, 0, (int)fs.Length);
+        texture.LoadImage(bytes);
         return texture;
     }
 }

@@ -70,23 +70,23 @@ namespace ScavThudReforged
             Color color = new Color(1f, 0.4f, 0.3f);
             // With t = 0.35 the centre lies 35% of the way from pos back toward lastPos, slightly
             // behind where the chunk is now.
-            Vector2 b = Vector2.Lerp(self.firstChunk.pos, self.firstChunk.lastPos, 0.35f);
-            room.AddObject(new SootMark(room, b, 80f, true));
+            Vector2 centre = Vector2.Lerp(self.firstChunk.pos, self.firstChunk.lastPos, 0.35f);
+            room.AddObject(new SootMark(room, centre, 80f, true));
             // The creature is passed as both the source and the killer of its own explosion.
-            room.AddObject(new Explosion(room, self, b, 7, 250f, 6.2f, 2f, 280f, 0.25f, self, 0.7f, 160f, 1f));
-            room.AddObject(new Explosion.ExplosionLight(b, 280f, 1f, 7, color));
-            room.AddObject(new Explosion.ExplosionLight(b, 230f, 1f, 3, new Color(1f, 1f, 1f)));
-            room.AddObject(new ExplosionSpikes(room, b, 14, 30f, 9f, 7f, 170f, color));
-            room.AddObject(new ShockWave(b, 330f, 0.045f, 5, false));
+            room.AddObject(new Explosion(room, self, centre, 7, 250f, 6.2f, 2f, 280f, 0.25f, self, 0.7f, 160f, 1f));
+            room.AddObject(new Explosion.ExplosionLight(centre, 280f, 1f, 7, color));
+            room.AddObject(new Explosion.ExplosionLight(centre, 230f, 1f, 3, new Color(1f, 1f, 1f)));
+            room.AddObject(new ExplosionSpikes(room, centre, 14, 30f, 9f, 7f, 170f, color));
+            room.AddObject(new ShockWave(centre, 330f, 0.045f, 5, false));
             for (int i = 0; i < 25; i++)
             {
                 Vector2 vector = Custom.RNV();
                 // If a point 20 units along the direction is solid, the direction is flipped when
                 // the opposite side is open; if both sides are solid, a new random direction is
                 // drawn once and used even if it is also blocked.
-                if (room.GetTile(b + vector * 20f).Solid)
+                if (room.GetTile(centre + vector * 20f).Solid)
                 {
-                    if (!room.GetTile(b - vector * 20f).Solid)
+                    if (!room.GetTile(centre - vector * 20f).Solid)
                     {
                         vector *= -1f;
                     }
@@ -97,11 +97,11 @@ namespace ScavThudReforged
                 }
                 for (int j = 0; j < 3; j++)
                 {
-                    room.AddObject(new Spark(b + vector * Mathf.Lerp(30f, 60f, Random.value),
+                    room.AddObject(new Spark(centre + vector * Mathf.Lerp(30f, 60f, Random.value),
                         vector * Mathf.Lerp(7f, 38f, Random.value) + Custom.RNV() * 20f * Random.value,
                         Color.Lerp(new Color(1f, 0.4f, 0.3f), new Color(1f, 1f, 1f), Random.value), null, 11, 28));
                 }
-                room.AddObject(new Explosion.FlashingSmoke(b + vector * 40f * Random.value,
+                room.AddObject(new Explosion.FlashingSmoke(centre + vector * 40f * Random.value,
                     vector * Mathf.Lerp(4f, 20f, Mathf.Pow(Random.value, 2f)), 1f + 0.05f * Random.value,
                     new Color(1f, 1f, 1f), new Color(1f, 0.4f, 0.3f), Random.Range(3, 11)));
             }
@@ -109,14 +109,14 @@ namespace ScavThudReforged
             // (i+1)*60 degrees, so fragment 2 lands between 120 and 180.
             for (int i = 0; i < 6; i++)
             {
-                room.AddObject(new ScavengerBomb.BombFragment(b,
+                room.AddObject(new ScavengerBomb.BombFragment(centre,
                     Custom.DegToVec((i + Random.value) / 6f * 360f) * Mathf.Lerp(18f, 38f, Random.value)));
             }
 
-            room.ScreenMovement(b, default, 1.3f);
-            room.PlaySound(SoundExtend.scavThudding, b);
+            room.ScreenMovement(centre, default, 1.3f);
+            room.PlaySound(SoundExtend.scavThudding, centre);
             // This noise has a range of 9000 and can alert creatures across the room.
-            room.InGameNoise(new InGameNoise(b, 9000f, self, 1f));
+            room.InGameNoise(new InGameNoise(centre, 9000f, self, 1f));
             // Destroy comes last so that self.room and firstChunk are still valid for all the
             // effects above.
             self.Destroy();
@@ -129,19 +129,18 @@ namespace ScavThudReforged
         private void ExplodePoint(Vector2 point, Room room, Creature scav)
         {
             Color color = new Color(1f, 0.4f, 0.3f);
-            Vector2 b = point;
-            room.AddObject(new SootMark(room, b, 80f, true));
-            room.AddObject(new Explosion(room, null, b, 7, 250f, 6.2f, 2f, 280f, 0.25f, scav, 0.7f, 160f, 1f));
-            room.AddObject(new Explosion.ExplosionLight(b, 280f, 1f, 7, color));
-            room.AddObject(new Explosion.ExplosionLight(b, 230f, 1f, 3, new Color(1f, 1f, 1f)));
-            room.AddObject(new ExplosionSpikes(room, b, 14, 30f, 9f, 7f, 170f, color));
-            room.AddObject(new ShockWave(b, 330f, 0.045f, 5, false));
+            room.AddObject(new SootMark(room, point, 80f, true));
+            room.AddObject(new Explosion(room, null, point, 7, 250f, 6.2f, 2f, 280f, 0.25f, scav, 0.7f, 160f, 1f));
+            room.AddObject(new Explosion.ExplosionLight(point, 280f, 1f, 7, color));
+            room.AddObject(new Explosion.ExplosionLight(point, 230f, 1f, 3, new Color(1f, 1f, 1f)));
+            room.AddObject(new ExplosionSpikes(room, point, 14, 30f, 9f, 7f, 170f, color));
+            room.AddObject(new ShockWave(point, 330f, 0.045f, 5, false));
             for (int i = 0; i < 25; i++)
             {
                 Vector2 vector = Custom.RNV();
-                if (room.GetTile(b + vector * 20f).Solid)
+                if (room.GetTile(point + vector * 20f).Solid)
                 {
-                    if (!room.GetTile(b - vector * 20f).Solid)
+                    if (!room.GetTile(point - vector * 20f).Solid)
                     {
                         vector *= -1f;
                     }
@@ -152,23 +151,23 @@ namespace ScavThudReforged
                 }
                 for (int j = 0; j < 3; j++)
                 {
-                    room.AddObject(new Spark(b + vector * Mathf.Lerp(30f, 60f, Random.value),
+                    room.AddObject(new Spark(point + vector * Mathf.Lerp(30f, 60f, Random.value),
                         vector * Mathf.Lerp(7f, 38f, Random.value) + Custom.RNV() * 20f * Random.value,
                         Color.Lerp(new Color(1f, 0.4f, 0.3f), new Color(1f, 1f, 1f), Random.value), null, 11, 28));
                 }
-                room.AddObject(new Explosion.FlashingSmoke(b + vector * 40f * Random.value,
+                room.AddObject(new Explosion.FlashingSmoke(point + vector * 40f * Random.value,
                     vector * Mathf.Lerp(4f, 20f, Mathf.Pow(Random.value, 2f)), 1f + 0.05f * Random.value,
                     new Color(1f, 1f, 1f), new Color(1f, 0.4f, 0.3f), Random.Range(3, 11)));
             }
             for (int i = 0; i < 6; i++)
             {
-                room.AddObject(new ScavengerBomb.BombFragment(b,
+                room.AddObject(new ScavengerBomb.BombFragment(point,
                     Custom.DegToVec((i + Random.value) / 6f * 360f) * Mathf.Lerp(18f, 38f, Random.value)));
             }
 
-            room.ScreenMovement(b, default, 1.3f);
-            room.PlaySound(SoundExtend.scavThudding, b);
-            room.InGameNoise(new InGameNoise(b, 9000f, null, 1f));
+            room.ScreenMovement(point, default, 1.3f);
+            room.PlaySound(SoundExtend.scavThudding, point);
+            room.InGameNoise(new InGameNoise(point, 9000f, null, 1f));
         }
 
         private void Scav_GeneralPointAnimation_CtorHook(On.Scavenger.PointingAnimation.orig_ctor orig,
