@@ -99,11 +99,11 @@ namespace ScavThudReforged
                 {
                     room.AddObject(new Spark(centre + vector * Mathf.Lerp(30f, 60f, Random.value),
                         vector * Mathf.Lerp(7f, 38f, Random.value) + Custom.RNV() * 20f * Random.value,
-                        Color.Lerp(new Color(1f, 0.4f, 0.3f), new Color(1f, 1f, 1f), Random.value), null, 11, 28));
+                        Color.Lerp(color, new Color(1f, 1f, 1f), Random.value), null, 11, 28));
                 }
                 room.AddObject(new Explosion.FlashingSmoke(centre + vector * 40f * Random.value,
                     vector * Mathf.Lerp(4f, 20f, Mathf.Pow(Random.value, 2f)), 1f + 0.05f * Random.value,
-                    new Color(1f, 1f, 1f), new Color(1f, 0.4f, 0.3f), Random.Range(3, 11)));
+                    new Color(1f, 1f, 1f), color, Random.Range(3, 11)));
             }
             // The six fragments cover the circle in slices: fragment i goes between i*60 and
             // (i+1)*60 degrees, so fragment 2 lands between 120 and 180.
@@ -153,11 +153,11 @@ namespace ScavThudReforged
                 {
                     room.AddObject(new Spark(point + vector * Mathf.Lerp(30f, 60f, Random.value),
                         vector * Mathf.Lerp(7f, 38f, Random.value) + Custom.RNV() * 20f * Random.value,
-                        Color.Lerp(new Color(1f, 0.4f, 0.3f), new Color(1f, 1f, 1f), Random.value), null, 11, 28));
+                        Color.Lerp(color, new Color(1f, 1f, 1f), Random.value), null, 11, 28));
                 }
                 room.AddObject(new Explosion.FlashingSmoke(point + vector * 40f * Random.value,
                     vector * Mathf.Lerp(4f, 20f, Mathf.Pow(Random.value, 2f)), 1f + 0.05f * Random.value,
-                    new Color(1f, 1f, 1f), new Color(1f, 0.4f, 0.3f), Random.Range(3, 11)));
+                    new Color(1f, 1f, 1f), color, Random.Range(3, 11)));
             }
             for (int i = 0; i < 6; i++)
             {
